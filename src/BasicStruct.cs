@@ -35,7 +35,7 @@ public enum EnemyObjType
 
 public enum ShakeType
 {
-	CAMERA,
+	MAINCAMERA,
 	BG,
 	FRONTPLAT
 }

@@ -44,6 +44,7 @@ public class SettingAnimEvent : MonoBehaviour
 				break;
 			case 1:
 				settingState = SettingState.CLOSED;
+				animState = -1;
 				break;
 			default:
 				break;
