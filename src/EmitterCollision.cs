@@ -16,7 +16,7 @@ public class EmitterCollision : MonoBehaviour
                 }
                 else
                 {
-                    GameObject.Find("Canvas/StartObject/OverPanel").GetComponent<OverPanel>().Show(OverType.OVER);
+                    GameObject.Find("Canvas/StartObject").transform.Find("OverPanel").GetComponent<OverPanel>().Show(OverType.OVER);
                 }
             }
 

@@ -21,8 +21,8 @@ namespace UnityEngine
         {
             SceneManagement.SceneManager.LoadPending();
             Time.Advance(frameTime);
-            List<MonoBehaviour> live = SceneObjects().Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            List<Component> all = SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
+            List<MonoBehaviour> live = all.OfType<MonoBehaviour>().ToList();
             foreach (MonoBehaviour b in live)
             {
                 if (!b.started && b.enabled && b.gameObject.activeInHierarchy)
@@ -39,9 +39,12 @@ namespace UnityEngine
                     b.Call("Update");
                 }
             }
-            foreach (Animator a in live.OfType<Animator>())
+            foreach (Animator a in all.OfType<Animator>())
             {
-                a.Tick();
+                if (a.enabled && a.gameObject.activeInHierarchy)
+                {
+                    a.Tick();
+                }
             }
             frameTick?.Invoke();
             Input.EndFrame();
