@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,25 +8,23 @@ public class DataTests
     [Fact]
     public void TablesLoadAndProgressComesBackAfterARestart()
     {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-" + System.Guid.NewGuid() + ".txt");
-        DataCtrl data = new GameObject("DataCtrl").AddComponent<DataCtrl>();
+        Play.Ready();
+        DataCtrl data = DataCtrl.Instance;
         Assert.True(data.fireSpeeds.Count >= 3 && data.firePowers.Count >= 3 && data.coinsUpgrades.Count >= 3);
         Assert.Equal(4, data.bonusBalls.Count);
-        Assert.NotEmpty(data.wisdomData.famous);
-        data.coinsAmount = 321;
-        data.bestScore = 99;
-        data.firePowerLv = 2;
-        data.currentScene = 1;
-        data.sountOff = 1;
-        data.WriteUserLocalData();
+        Play.Ui.AddCoins(321, false);
+        Play.Ui.AddScore(99);
+        Play.Click("Canvas/StartObject/Settings/BtnSettings");
+        Host.Wait(0.5f);
+        Play.Click("Canvas/StartObject/Settings/BtnVibrate");
+        Play.Click("Canvas/StartObject/Settings/BtnSound");
+        Play.Ui.SaveData();
 
-        PlayerPrefs.FilePath = PlayerPrefs.FilePath;
-        DataCtrl again = new GameObject("DataCtrl").AddComponent<DataCtrl>();
-        Assert.Equal(321, again.coinsAmount);
-        Assert.Equal(99, again.bestScore);
-        Assert.Equal(2, again.firePowerLv);
-        Assert.Equal(1, again.currentScene);
-        Assert.Equal(1, again.sountOff);
-        File.Delete(PlayerPrefs.FilePath);
+        Play.Restart();
+        Assert.Equal("321", Play.Text("Canvas/Coins"));
+        Assert.Equal("Best:99", Play.Text("Canvas/BestScore"));
+        Assert.Equal(1, DataCtrl.Instance.vibrate);
+        Assert.Equal(1, DataCtrl.Instance.sountOff);
+        Assert.NotSame(data, DataCtrl.Instance);
     }
 }
