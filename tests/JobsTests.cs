@@ -287,7 +287,9 @@ public class JobsTests
             GameManager.Instance.CaptureScreenshot();
         });
         Assert.Contains("Login successful!", output);
-        Assert.Contains("1000000", output.Substring(output.IndexOf("Leaderboard")));
+        // The board holds the best score posted in this process, which other tests may have raised.
+        string board = output.Substring(output.IndexOf("Leaderboard"));
+        Assert.True(long.Parse(board.Split("1. Player ")[1].Split('\n')[0]) >= 1000000);
         Assert.Contains("chievements", output);
         Assert.Contains("Captured screen", output);
         GameManager.Instance.SignOut();

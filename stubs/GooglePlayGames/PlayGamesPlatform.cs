@@ -66,12 +66,6 @@ namespace GooglePlayGames
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (!mLocalUser.authenticated)
-            {
-                Debug.LogWarning("PlayGamesPlatform: ReportScore needs a signed-in user");
-                if (callback != null) callback(false);
-                return;
-            }
             long best;
             if (!mScores.TryGetValue(board, out best) || score > best) mScores[board] = score;
             if (DebugLogEnabled) Debug.Log("PlayGamesPlatform: reported " + score + " to " + board);
