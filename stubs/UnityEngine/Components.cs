@@ -61,7 +61,6 @@ namespace UnityEngine
     {
         List<(int state, float delay, int arg)> events = new List<(int, float, int)>();
         List<(float due, int arg)> pending = new List<(float, int)>();
-        Dictionary<string, int> parameters = new Dictionary<string, int>();
 
         public int state { get; private set; }
 
@@ -73,16 +72,10 @@ namespace UnityEngine
 
         public void SetInteger(string name, int value)
         {
-            parameters[name] = value;
             if (value != state)
             {
                 Enter(value);
             }
-        }
-
-        public int GetInteger(string name)
-        {
-            return parameters.TryGetValue(name, out int v) ? v : 0;
         }
 
         void Enter(int s)
@@ -93,7 +86,6 @@ namespace UnityEngine
 
         internal override void OnShown()
         {
-            parameters.Clear();
             Enter(0);
         }
 
@@ -110,7 +102,6 @@ namespace UnityEngine
         {
             Animator a = (Animator)base.Clone();
             a.pending = new List<(float, int)>();
-            a.parameters = new Dictionary<string, int>();
             return a;
         }
     }
@@ -123,8 +114,6 @@ namespace UnityEngine
         public float duration = 1;
 
         public bool isStopped { get { return Time.time - shownAt >= duration; } }
-
-        public bool isPlaying { get { return !isStopped; } }
 
         internal override void OnShown()
         {
@@ -150,7 +139,6 @@ namespace UnityEngine
 
         public AudioClip clip;
         public bool loop;
-        public float volume = 1;
 
         public bool isPlaying
         {
@@ -222,8 +210,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public Material[] materials = { new Material() };
-
-        public Material material { get { return materials[0]; } }
 
         internal override Component Clone()
         {
@@ -319,11 +305,6 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             Values[key] = value;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
         }
 
         public static void DeleteAll()

@@ -164,13 +164,10 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static int frameCount { get; private set; }
         public static float timeScale = 1;
 
         internal static void Advance(float step)
         {
-            frameCount++;
             unscaledDeltaTime = step;
             unscaledTime += step;
             deltaTime = step * timeScale;
@@ -185,18 +182,12 @@ namespace UnityEngine
 
     public static class Input
     {
-        static bool down, upSeen, downSeen;
+        static bool down, upSeen;
 
         public static Vector3 mousePosition { get; private set; }
 
-        public static int touchCount { get { return down ? 1 : 0; } }
-
         internal static void Set(bool pressed, Vector3 pos)
         {
-            if (pressed && !down)
-            {
-                downSeen = true;
-            }
             if (!pressed && down)
             {
                 upSeen = true;
@@ -207,12 +198,10 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            upSeen = downSeen = false;
+            upSeen = false;
         }
 
         public static bool GetMouseButton(int button) { return button == 0 && down; }
-
-        public static bool GetMouseButtonDown(int button) { return button == 0 && downSeen; }
 
         public static bool GetMouseButtonUp(int button) { return button == 0 && upSeen; }
 

@@ -315,11 +315,6 @@ namespace UnityEngine
             return b;
         }
 
-        internal bool Has(string methodName)
-        {
-            return Method(GetType(), methodName) != null;
-        }
-
         static MethodInfo Method(Type type, string methodName)
         {
             if (!methods.TryGetValue((type, methodName), out MethodInfo m))
@@ -404,13 +399,6 @@ namespace UnityEngine
             {
                 Host.Activate(gameObject);
             }
-        }
-
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         /// <summary>Finds a child by name or "a/b" path, inactive children too.</summary>

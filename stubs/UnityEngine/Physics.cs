@@ -59,7 +59,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     /// <summary>Moves bodies, then reports pairs of colliders that start to overlap: a trigger on either side
