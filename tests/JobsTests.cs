@@ -154,14 +154,13 @@ public class JobsTests
         Assert.True(Play.Boss.transform.position.y > 6);
     }
 
-    /// <summary>Plays without firing until a ball lands on the cannon.</summary>
+    /// <summary>Plays without firing until the frame in which a ball lands on the cannon.</summary>
     static void WaitForAHit()
     {
-        for (int i = 0; i < 600 && Play.Game.GetStatus() == GameStatus.GAMING; i++)
+        for (int i = 0; i < 1800 && Play.Game.GetStatus() == GameStatus.GAMING; i++)
         {
-            Host.Wait(0.05f);
+            Host.Step();
         }
-        Host.Step();
     }
 
     [Fact]
@@ -172,14 +171,14 @@ public class JobsTests
         Assert.Equal(GameStatus.GAMEPAUSE, Play.Game.GetStatus());
         Assert.NotNull(GameObject.Find("OverPanel/Pause/BtnRevive"));
         Assert.Null(GameObject.Find("OverPanel/Pause/BtnNoThanks"));
-        Host.Wait(3.1f);
-        Assert.NotNull(GameObject.Find("OverPanel/Pause/BtnNoThanks"));
+        Assert.True(Play.Playing(AudioType.UICOUNTDOWN));
         Play.Click("OverPanel/Pause/BtnRevive");
         Host.Step();
         Assert.Equal(GameStatus.GAMING, Play.Game.GetStatus());
         Assert.Empty(Play.Balls);
         Assert.Null(GameObject.Find("OverPanel"));
         Assert.True(Play.Playing(AudioType.BGMNORMAL));
+        Assert.False(Play.Playing(AudioType.UICOUNTDOWN));
     }
 
     [Fact]
@@ -188,7 +187,9 @@ public class JobsTests
         Play.Round();
         Play.Game.createCoins(10, new Vector3(0, -3, 0), false);
         WaitForAHit();
-        Host.Wait(6.1f);
+        Host.Wait(3.1f);
+        Assert.NotNull(GameObject.Find("OverPanel/Pause/BtnNoThanks"));
+        Host.Wait(3);
         Assert.Equal(GameStatus.GAMEOVER, Play.Game.GetStatus());
         Assert.Equal("3", Play.Text("OverPanel/Over/Coins"));
         Assert.Equal(3, PlayerPrefs.GetInt(DataObject.COINSAMOUNT));

@@ -21,24 +21,17 @@ namespace UnityEngine
         {
             SceneManagement.SceneManager.LoadPending();
             Time.Advance(frameTime);
-            List<Component> all = SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
-            List<MonoBehaviour> live = all.OfType<MonoBehaviour>().ToList();
-            foreach (MonoBehaviour b in live)
-            {
-                if (!b.started && b.enabled && b.gameObject.activeInHierarchy)
-                {
-                    b.started = true;
-                    b.Call("Start");
-                }
-            }
+            StartNew();
             Physics.Step(Time.deltaTime);
-            foreach (MonoBehaviour b in live)
+            List<Component> all = StartNew();
+            foreach (MonoBehaviour b in all.OfType<MonoBehaviour>())
             {
                 if (b.enabled && b.started && b.gameObject.activeInHierarchy)
                 {
                     b.Call("Update");
                 }
             }
+            StartNew();
             foreach (Animator a in all.OfType<Animator>())
             {
                 if (a.enabled && a.gameObject.activeInHierarchy)
@@ -48,6 +41,21 @@ namespace UnityEngine
             }
             frameTick?.Invoke();
             Input.EndFrame();
+        }
+
+        /// <summary>Starts the live behaviours that have not started yet; returns every live component.</summary>
+        static List<Component> StartNew()
+        {
+            List<Component> all = SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
+            foreach (MonoBehaviour b in all.OfType<MonoBehaviour>())
+            {
+                if (!b.started && b.enabled && b.gameObject.activeInHierarchy)
+                {
+                    b.started = true;
+                    b.Call("Start");
+                }
+            }
+            return all;
         }
 
         public static void Wait(float seconds)
