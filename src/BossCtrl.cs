@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 
@@ -38,7 +39,7 @@ public class BossCtrl : MonoBehaviour
         totalLife = life;
         GameObject.Find("Canvas").GetComponent<UICtrl>().RefreshLife(life, totalLife);
         config = DataCtrl.Instance.bossConfigs[(stage - 1) % DataCtrl.Instance.bossConfigs.Count];
-        commSkillTime = float.Parse(DataCtrl.Instance.commonData.bossCommSkillTime);
+        commSkillTime = float.Parse(DataCtrl.Instance.commonData.bossCommSkillTime, CultureInfo.InvariantCulture);
         transform.DOMove(showPos, moveTime);
     }
 

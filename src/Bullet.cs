@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class Bullet : MonoBehaviour
@@ -10,7 +11,7 @@ public class Bullet : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        speed = float.Parse(DataCtrl.Instance.commonData.bulletSpeed);
+        speed = float.Parse(DataCtrl.Instance.commonData.bulletSpeed, CultureInfo.InvariantCulture);
     }
 
     public void Init(float tPosX,Vector3 initPos){

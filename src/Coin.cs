@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class Coin : MonoBehaviour
@@ -20,7 +21,7 @@ public class Coin : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(Time.time - time > float.Parse(DataCtrl.Instance.commonData.coinsStayTime))
+        if(Time.time - time > float.Parse(DataCtrl.Instance.commonData.coinsStayTime, CultureInfo.InvariantCulture))
         {
             gameObject.SetActive(false);
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using LitJson;
 
@@ -204,7 +205,7 @@ public class DataCtrl : MonoBehaviour {
             FirePower firePower;
             string[] fieldStrings = itemStrings[i].Split(new char[] { ',' });
             firePower.level = int.Parse(fieldStrings[0]);
-            firePower.power = float.Parse(fieldStrings[1]);
+            firePower.power = float.Parse(fieldStrings[1], CultureInfo.InvariantCulture);
             firePower.cost = int.Parse(fieldStrings[2]);
             firePowers.Add(firePower);
         }
@@ -219,7 +220,7 @@ public class DataCtrl : MonoBehaviour {
             CoinsUpgrade up;
             string[] fieldStrings = itemStrings[i].Split(new char[] { ',' });
             up.level = int.Parse(fieldStrings[0]);
-            up.bonus = float.Parse(fieldStrings[1]);
+            up.bonus = float.Parse(fieldStrings[1], CultureInfo.InvariantCulture);
             up.cost = int.Parse(fieldStrings[2]);
             coinsUpgrades.Add(up);
         }
@@ -235,9 +236,9 @@ public class DataCtrl : MonoBehaviour {
             string[] fieldStrings = itemStrings[i].Split(new char[] { ',' });
             bossConfig.bossId = int.Parse(fieldStrings[0]);
             bossConfig.skillType = int.Parse(fieldStrings[1]);
-            bossConfig.cd = float.Parse(fieldStrings[2]);
-            bossConfig.param1 = float.Parse(fieldStrings[3]);
-            bossConfig.param2 = float.Parse(fieldStrings[4]);
+            bossConfig.cd = float.Parse(fieldStrings[2], CultureInfo.InvariantCulture);
+            bossConfig.param1 = float.Parse(fieldStrings[3], CultureInfo.InvariantCulture);
+            bossConfig.param2 = float.Parse(fieldStrings[4], CultureInfo.InvariantCulture);
             bossConfigs.Add(bossConfig);
         }
     }
@@ -252,11 +253,11 @@ public class DataCtrl : MonoBehaviour {
             string[] fieldStrings = itemStrings[i].Split(new char[] { ',' });
             balls.ballId = int.Parse(fieldStrings[0]);
             balls.ballType = int.Parse(fieldStrings[1]);
-            balls.lowRate = float.Parse(fieldStrings[2]);
-            balls.highRate = float.Parse(fieldStrings[3]);
-            balls.time = float.Parse(fieldStrings[4]);
-            balls.param1 = float.Parse(fieldStrings[5]);
-            balls.param2 = float.Parse(fieldStrings[6]);
+            balls.lowRate = float.Parse(fieldStrings[2], CultureInfo.InvariantCulture);
+            balls.highRate = float.Parse(fieldStrings[3], CultureInfo.InvariantCulture);
+            balls.time = float.Parse(fieldStrings[4], CultureInfo.InvariantCulture);
+            balls.param1 = float.Parse(fieldStrings[5], CultureInfo.InvariantCulture);
+            balls.param2 = float.Parse(fieldStrings[6], CultureInfo.InvariantCulture);
             bonusBalls.Add(balls);
         }
     }
@@ -271,11 +272,11 @@ public class DataCtrl : MonoBehaviour {
             string[] fieldStrings = itemStrings[i].Split(new char[] { ',' });
             skill.skillId = int.Parse(fieldStrings[0]);
             skill.skillType = int.Parse(fieldStrings[1]);
-            skill.time = float.Parse(fieldStrings[2]);
-            skill.lowRate = float.Parse(fieldStrings[3]);
-            skill.highRate = float.Parse(fieldStrings[4]);
-            skill.param1 = float.Parse(fieldStrings[5]);
-            skill.param2 = float.Parse(fieldStrings[6]);
+            skill.time = float.Parse(fieldStrings[2], CultureInfo.InvariantCulture);
+            skill.lowRate = float.Parse(fieldStrings[3], CultureInfo.InvariantCulture);
+            skill.highRate = float.Parse(fieldStrings[4], CultureInfo.InvariantCulture);
+            skill.param1 = float.Parse(fieldStrings[5], CultureInfo.InvariantCulture);
+            skill.param2 = float.Parse(fieldStrings[6], CultureInfo.InvariantCulture);
             bossSkills.Add(skill);
         }
     }
@@ -293,7 +294,8 @@ public class DataCtrl : MonoBehaviour {
         registerDate = PlayerPrefs.GetString(DataObject.REGISTERDATE, "-");
         if (registerDate == "-")
         {
-            PlayerPrefs.SetString(DataObject.REGISTERDATE, DateTime.Now.ToString());
+            registerDate = DateTime.Now.ToString();
+            PlayerPrefs.SetString(DataObject.REGISTERDATE, registerDate);
             PlayerPrefs.Save();
         }
     }
@@ -323,7 +325,7 @@ public class DataCtrl : MonoBehaviour {
 
     public float GetBossLife(int stageId)
     {
-        return Mathf.CeilToInt(this.GetDps() * float.Parse(DataCtrl.Instance.commonData.bossLifeRate1) * (1 + (stageId - 1) * float.Parse(DataCtrl.Instance.commonData.bossLifeRate2)));
+        return Mathf.CeilToInt(this.GetDps() * float.Parse(DataCtrl.Instance.commonData.bossLifeRate1, CultureInfo.InvariantCulture) * (1 + (stageId - 1) * float.Parse(DataCtrl.Instance.commonData.bossLifeRate2, CultureInfo.InvariantCulture)));
     }
 
     public float GetTotalEnemyNumLimit(int stageId)
@@ -332,7 +334,7 @@ public class DataCtrl : MonoBehaviour {
         {
             stageId = commonData.totalNumParmStage;
         }
-        return this.GetDps() * float.Parse(DataCtrl.Instance.commonData.dpsRate) * (1 + (stageId - 1) * float.Parse(DataCtrl.Instance.commonData.totalNumParm));
+        return this.GetDps() * float.Parse(DataCtrl.Instance.commonData.dpsRate, CultureInfo.InvariantCulture) * (1 + (stageId - 1) * float.Parse(DataCtrl.Instance.commonData.totalNumParm, CultureInfo.InvariantCulture));
     }
 
     public int GetMaxActiveLimit(int stageId)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class Emitter : MonoBehaviour
 {
@@ -24,7 +25,7 @@ public class Emitter : MonoBehaviour
 
     void Start()
     {
-        speed = float.Parse(DataCtrl.Instance.commonData.emitterMoveSpeed);
+        speed = float.Parse(DataCtrl.Instance.commonData.emitterMoveSpeed, CultureInfo.InvariantCulture);
     }
 
     public void SetBullets()

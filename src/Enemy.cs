@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 
@@ -42,7 +43,7 @@ public class Enemy : MonoBehaviour
         numObj.GetComponent<TextMesh>().text = numString;
 
         if(!eData.isBossEnemy){
-            float changeNum = DataCtrl.Instance.GetDps() * float.Parse(DataCtrl.Instance.commonData.normalDpsRate)/(enemyColors.Length); 
+            float changeNum = DataCtrl.Instance.GetDps() * float.Parse(DataCtrl.Instance.commonData.normalDpsRate, CultureInfo.InvariantCulture)/(enemyColors.Length); 
             int changeIndex = Mathf.FloorToInt(num1/changeNum);
             if(changeIndex >= enemyColors.Length){
                 changeIndex = enemyColors.Length -1;
@@ -154,7 +155,7 @@ public class Enemy : MonoBehaviour
                         }
                     }
                     //判断暴击金币
-                    bool isBaoji = Random.Range(0f,100f)/100.0f < float.Parse(DataCtrl.Instance.commonData.coinsBaojiRate);
+                    bool isBaoji = Random.Range(0f,100f)/100.0f < float.Parse(DataCtrl.Instance.commonData.coinsBaojiRate, CultureInfo.InvariantCulture);
                     
                     GameObject.Find("ScriptsMgr").GetComponent<MyGame>().createCoins(coinNum,transform.position,isBaoji);
                     ParticlePool.Instance.SetCoinsExtra(isBaoji);

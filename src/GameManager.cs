@@ -35,6 +35,10 @@ public class GameManager
     }
     public void CaptureScreenshot()
     {
+        if (mScreenImage != null)
+        {
+            Object.Destroy(mScreenImage);
+        }
         mScreenImage = new Texture2D(Screen.width, Screen.height);
         mScreenImage.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         mScreenImage.Apply();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -58,7 +59,7 @@ public class MyGame : MonoBehaviour
         // spawn is due at 1.3.
         nextEnemy = Time.time + nextEnemy;
         // Config values are strings, and float.Parse throws on malformed text.
-        enemyInterval = float.Parse(DataCtrl.Instance.commonData.enemyInterval);
+        enemyInterval = float.Parse(DataCtrl.Instance.commonData.enemyInterval, CultureInfo.InvariantCulture);
     }
     private void MoveEmitter(bool isCanMove, float tPosX)
     {
@@ -79,7 +80,7 @@ public class MyGame : MonoBehaviour
             // call cannot get past them.
             if (enemyNumAmount >= DataCtrl.Instance.GetTotalEnemyNumLimit(GameObject.Find("Canvas").GetComponent<UICtrl>().GetCurrStage())
                 || enemyAmount > DataCtrl.Instance.GetMaxActiveLimit(GameObject.Find("Canvas").GetComponent<UICtrl>().GetCurrStage())
-                || Time.time - enemyPeriod < float.Parse(DataCtrl.Instance.commonData.enemyPeriod))
+                || Time.time - enemyPeriod < float.Parse(DataCtrl.Instance.commonData.enemyPeriod, CultureInfo.InvariantCulture))
             {
                 return;
             }
@@ -91,14 +92,14 @@ public class MyGame : MonoBehaviour
             // Spawns on the chosen screen edge. The height fraction from config is scaled by half
             // the screen height.
             data.initPos = new Vector3(direction * (UtilsCtrl.Instance.screenEdge.width / 2),
-                Random.Range(float.Parse(DataCtrl.Instance.commonData.initHeight[0]), float.Parse(DataCtrl.Instance.commonData.initHeight[1])) * UtilsCtrl.Instance.screenEdge.height / 2,
+                Random.Range(float.Parse(DataCtrl.Instance.commonData.initHeight[0], CultureInfo.InvariantCulture), float.Parse(DataCtrl.Instance.commonData.initHeight[1], CultureInfo.InvariantCulture)) * UtilsCtrl.Instance.screenEdge.height / 2,
                 UtilsCtrl.Instance.screenEdge.gamePosZ);
             data.num = UtilsCtrl.Instance.GetEnemyNum(enemyTotal, -1, 4);
             data.size = UtilsCtrl.Instance.GetEnemySize();
-            data.moveDis = Random.Range(float.Parse(DataCtrl.Instance.commonData.moveDis[0]), float.Parse(DataCtrl.Instance.commonData.moveDis[1])) * UtilsCtrl.Instance.screenEdge.width;
-            data.rSpeed = new Vector3(0, direction * Random.Range(float.Parse(DataCtrl.Instance.commonData.initAngularVelocityY[0]), float.Parse(DataCtrl.Instance.commonData.initAngularVelocityY[1])), 0);
+            data.moveDis = Random.Range(float.Parse(DataCtrl.Instance.commonData.moveDis[0], CultureInfo.InvariantCulture), float.Parse(DataCtrl.Instance.commonData.moveDis[1], CultureInfo.InvariantCulture)) * UtilsCtrl.Instance.screenEdge.width;
+            data.rSpeed = new Vector3(0, direction * Random.Range(float.Parse(DataCtrl.Instance.commonData.initAngularVelocityY[0], CultureInfo.InvariantCulture), float.Parse(DataCtrl.Instance.commonData.initAngularVelocityY[1], CultureInfo.InvariantCulture)), 0);
             // Horizontal speed points inward: a ball spawned at +width/2 moves toward -X.
-            data.hSpeed = new Vector3(-direction * float.Parse(DataCtrl.Instance.commonData.initVelocityX), 0, 0);
+            data.hSpeed = new Vector3(-direction * float.Parse(DataCtrl.Instance.commonData.initVelocityX, CultureInfo.InvariantCulture), 0, 0);
             data.isBossEnemy = false;
             data.enemyId = 0;
             // enemyTotal counts spawns toward the boss stage, while the next two count what is
@@ -162,8 +163,8 @@ public class MyGame : MonoBehaviour
                 data.size = UtilsCtrl.Instance.GetEnemySize();
             }
             data.moveDis = 0.2f * UtilsCtrl.Instance.screenEdge.width;
-            data.rSpeed = new Vector3(0, bossEnemyDirection * Random.Range(float.Parse(DataCtrl.Instance.commonData.initAngularVelocityY[0]), float.Parse(DataCtrl.Instance.commonData.initAngularVelocityY[1])), 0);
-            data.hSpeed = new Vector3(-bossEnemyDirection * float.Parse(DataCtrl.Instance.commonData.initVelocityX), 0, 0);
+            data.rSpeed = new Vector3(0, bossEnemyDirection * Random.Range(float.Parse(DataCtrl.Instance.commonData.initAngularVelocityY[0], CultureInfo.InvariantCulture), float.Parse(DataCtrl.Instance.commonData.initAngularVelocityY[1], CultureInfo.InvariantCulture)), 0);
+            data.hSpeed = new Vector3(-bossEnemyDirection * float.Parse(DataCtrl.Instance.commonData.initVelocityX, CultureInfo.InvariantCulture), 0, 0);
             // Boss balls are never added to the live counters, so they do not count against normal
             // spawning limits.
             data.isBossEnemy = true;
@@ -191,7 +192,7 @@ public class MyGame : MonoBehaviour
         data.num = Mathf.Ceil(num / 2);
         data.size = size - 1;
         data.moveDis = 0;
-        data.rSpeed = new Vector3(0, Random.Range(float.Parse(DataCtrl.Instance.commonData.initAngularVelocityY[0]), float.Parse(DataCtrl.Instance.commonData.initAngularVelocityY[1])), 0);
+        data.rSpeed = new Vector3(0, Random.Range(float.Parse(DataCtrl.Instance.commonData.initAngularVelocityY[0], CultureInfo.InvariantCulture), float.Parse(DataCtrl.Instance.commonData.initAngularVelocityY[1], CultureInfo.InvariantCulture)), 0);
         float ySpeed = 0;
         // Balls in the upper half get a small lift. Lower ones get more lift the lower they are: y
         // = -1.3 gives 2.0.
@@ -202,7 +203,7 @@ public class MyGame : MonoBehaviour
         {
             ySpeed = -pos.y + 0.7f;
         }
-        data.hSpeed = new Vector3(-float.Parse(DataCtrl.Instance.commonData.initVelocityX), ySpeed, 0);
+        data.hSpeed = new Vector3(-float.Parse(DataCtrl.Instance.commonData.initVelocityX, CultureInfo.InvariantCulture), ySpeed, 0);
         GameObject t = EnemysPool.Instance.GetPooledObject(data.size);
         if (t != null)
         {
@@ -219,7 +220,7 @@ public class MyGame : MonoBehaviour
         // The second child mirrors the first, with opposite spin and opposite horizontal
         // direction.
         data.rSpeed *= -1;
-        data.hSpeed = new Vector3(float.Parse(DataCtrl.Instance.commonData.initVelocityX), ySpeed, 0);
+        data.hSpeed = new Vector3(float.Parse(DataCtrl.Instance.commonData.initVelocityX, CultureInfo.InvariantCulture), ySpeed, 0);
         t = EnemysPool.Instance.GetPooledObject(data.size);
         if (t != null)
         {
@@ -238,10 +239,10 @@ public class MyGame : MonoBehaviour
     /// </summary>
     public void createCoins(float num, Vector3 pos, bool extra)
     {
-        float rate = num * float.Parse(DataCtrl.Instance.commonData.coinsCountRate) * DataCtrl.Instance.coinsUpgrades[DataCtrl.Instance.coinsUpgradeLv].bonus;
+        float rate = num * float.Parse(DataCtrl.Instance.commonData.coinsCountRate, CultureInfo.InvariantCulture) * DataCtrl.Instance.coinsUpgrades[DataCtrl.Instance.coinsUpgradeLv].bonus;
         if (extra)
         {
-            rate *= (float.Parse(DataCtrl.Instance.commonData.coinsExtraRate));
+            rate *= (float.Parse(DataCtrl.Instance.commonData.coinsExtraRate, CultureInfo.InvariantCulture));
         }
         // A total of 0 or less makes no coins. Up to 5 makes that many size-0 coins worth 1 each.
         // Above that, the total is split into five coins, each share rounded up: cnt = 6 gives 3 +

@@ -57,7 +57,7 @@ public class ShakeCtrl : MonoBehaviour
         if (tf != null)
         {
             tf.position = pos;
-            Tweener tweener = tf.DOShakePosition(0.3f, shakeStrength, 10, 90, false, true);
+            Tweener tweener = tf.DOShakePosition(0.3f, shakeStrength, vibrato, 90, false, true);
             tweener.onComplete = () =>
             {
                 tf.position = pos;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.EventSystems;
 using System;
 
@@ -90,7 +91,7 @@ public class UtilsCtrl : MonoBehaviour
 
     public int GetEnemySize()
     {
-        int randSum = UnityEngine.Random.Range(1, totalSum - 1);
+        int randSum = UnityEngine.Random.Range(1, totalSum + 1);
         for (int i = 0; i < this.enemySize.Count; i++)
         {
             randSum -= this.enemySize[i];
@@ -111,7 +112,7 @@ public class UtilsCtrl : MonoBehaviour
             if (enemyTotal < DataCtrl.Instance.commonData.initLowDpsBallCount && !isInitedBalls)
             {
                 
-                enemyNum = UnityEngine.Random.Range(1, DataCtrl.Instance.GetDps() * float.Parse(DataCtrl.Instance.commonData.initDpsRate));
+                enemyNum = UnityEngine.Random.Range(1, DataCtrl.Instance.GetDps() * float.Parse(DataCtrl.Instance.commonData.initDpsRate, CultureInfo.InvariantCulture));
             }
             else
             {
@@ -119,13 +120,13 @@ public class UtilsCtrl : MonoBehaviour
                 {
                     isInitedBalls = true;
                 }
-                if (UnityEngine.Random.Range(0, 100) / 100f < float.Parse(DataCtrl.Instance.commonData.hardRate))
+                if (UnityEngine.Random.Range(0, 100) / 100f < float.Parse(DataCtrl.Instance.commonData.hardRate, CultureInfo.InvariantCulture))
                 {
-                    enemyNum = UnityEngine.Random.Range(DataCtrl.Instance.GetDps() * float.Parse(DataCtrl.Instance.commonData.normalDpsRate), DataCtrl.Instance.GetDps() * float.Parse(DataCtrl.Instance.commonData.hardDpsRate));
+                    enemyNum = UnityEngine.Random.Range(DataCtrl.Instance.GetDps() * float.Parse(DataCtrl.Instance.commonData.normalDpsRate, CultureInfo.InvariantCulture), DataCtrl.Instance.GetDps() * float.Parse(DataCtrl.Instance.commonData.hardDpsRate, CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    enemyNum = UnityEngine.Random.Range(1, DataCtrl.Instance.GetDps() * float.Parse(DataCtrl.Instance.commonData.normalDpsRate));
+                    enemyNum = UnityEngine.Random.Range(1, DataCtrl.Instance.GetDps() * float.Parse(DataCtrl.Instance.commonData.normalDpsRate, CultureInfo.InvariantCulture));
                 }
             }
         }

@@ -103,6 +103,23 @@ public class JobsTests
         Host.Wait(0.6f);
         Assert.Equal(vibrations + 1, Handheld.vibrations);
         Assert.NotEmpty(Play.Active("Gold"));
+
+        // A device that writes numbers "1.000,25" reads the data's "1.5" and "0.25" the same: a first
+        // ball's number stays within 1.5 times the fire rate, and bullets still reach a ball.
+        Play.WithCommaDecimals(() =>
+        {
+            Play.Ready();
+            Host.Press(540, 1000);
+            for (int frame = 0; frame < 600 && Play.Balls.Count == 0; frame++)
+            {
+                Host.Step();
+            }
+            Assert.InRange(int.Parse(Play.Balls[0].numObj.GetComponent<TextMesh>().text), 1, DataCtrl.Instance.GetDps() * 1.5f);
+            EnemysPool.Instance.clear();
+            ball = Play.Target(1, 6, new Vector3(0, 0, 0));
+            Host.Wait(0.3f);
+            Assert.Equal("5", ball.numObj.GetComponent<TextMesh>().text);
+        });
     }
 
     [Fact]
@@ -124,7 +141,8 @@ public class JobsTests
     [Fact]
     public void AfterTheSetBallsTheBossComesThrowsBallsAndBeatenTheNextStageBegins()
     {
-        Play.Ready();
+        // Seed 6: no ball falls on the cannon before the checks below.
+        Play.Ready(6);
         DataCtrl.Instance.commonData.ballsToBossStage = 2;
         DataCtrl.Instance.commonData.bossLifeRate1 = "1";
         Host.Press(540, 1000);

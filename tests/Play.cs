@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -10,6 +11,24 @@ using UnityEngine.UI;
 static class Play
 {
     public static readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Environment.ProcessId + ".txt");
+
+    /// <summary>Plays on a device whose numbers are written "1.000,25", as many languages write them.</summary>
+    public static void WithCommaDecimals(System.Action act)
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            act();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
 
     public static void Boot(int seed = 1)
     {

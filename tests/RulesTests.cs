@@ -13,7 +13,8 @@ public class RulesTests
     [Fact]
     public void FireSpeedAboveTheMaxFiresTwoBulletsInSomeVolleys()
     {
-        Play.Ready();
+        // Seed 6: no ball falls on the cannon before the checks below.
+        Play.Ready(6);
         PlayerPrefs.SetInt(DataObject.FIRESPEEDLV, 4);
         DataCtrl.Instance.fireSpeedLv = 4;
         Host.Press(540, 1000);
