@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,22 +6,6 @@ using Xunit;
 /// <summary>One test a job of JOBS.md, each played through the real scenes.</summary>
 public class JobsTests
 {
-    static string Captured(Action act)
-    {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            act();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
     [Fact]
     public void BootShowsASayingThenLoadsTheGame()
     {
@@ -298,7 +280,7 @@ public class JobsTests
         }
         Play.Ui.AddScore(1000000);
         Play.Ui.SaveData();
-        string output = Captured(() =>
+        string output = Play.Captured(() =>
         {
             Play.Click("Canvas/BtnRank");
             Play.Click("Canvas/BtnRank");

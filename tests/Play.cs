@@ -30,6 +30,23 @@ static class Play
         }
     }
 
+    /// <summary>What the act prints.</summary>
+    public static string Captured(System.Action act)
+    {
+        TextWriter console = System.Console.Out;
+        StringWriter output = new StringWriter();
+        System.Console.SetOut(output);
+        try
+        {
+            act();
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
     public static void Boot(int seed = 1)
     {
         PlayerPrefs.FilePath = PrefsFile;

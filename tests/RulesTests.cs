@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -132,10 +131,7 @@ public class RulesTests
     {
         Play.Boot();
         GameManager gm = GameManager.Instance;
-        TextWriter stdout = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
+        string log = Play.Captured(() =>
         {
             // Other tests may have signed in and posted scores, all far below these.
             if (gm.Authenticated)
@@ -149,12 +145,8 @@ public class RulesTests
             gm.PostToLeaderboard(999999999);
             gm.ShowLeaderboardUI();
             gm.SignOut();
-        }
-        finally
-        {
-            Console.SetOut(stdout);
-        }
-        string[] lines = log.ToString().Split('\n').Select(l => l.Trim()).ToArray();
+        });
+        string[] lines = log.Split('\n').Select(l => l.Trim()).ToArray();
         // Signing in posts the saved best (0 here, maybe below what others posted): only the big ones count.
         long[] posted = lines.Where(l => l.StartsWith("PlayGamesPlatform: reported ")).Select(l => long.Parse(l.Split(' ')[2])).ToArray();
         Assert.Equal(new long[] { 1000000000, 1000000000 }, posted.Where(n => n > 0));
