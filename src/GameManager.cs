@@ -66,7 +66,7 @@ public class GameManager
         PlayGamesPlatform.Activate();
 
 		// 设置leadboard的默认提交地址。
-		((PlayGamesPlatform)Social.Active).SetDefaultLeaderboardForUI("YOUR_LEADERBOARD_ID");
+		((PlayGamesPlatform)Social.Active).SetDefaultLeaderboardForUI(GPGSIds.leaderboard_top_player);
 
         // Sign in to Google Play Games
         mAuthenticating = true;
@@ -163,8 +163,7 @@ public class GameManager
         int highScore = postscore;
         if (Authenticated && (highScore >= mHighestPostedScore))
         {
-            string lid = "YOUR_LEADERBOARD_ID";
-            Social.ReportScore(highScore, lid, (bool success) => {
+            Social.ReportScore(highScore, GPGSIds.leaderboard_top_player, (bool success) => {
                 Debug.Log("*** HandleScoreReported: success = " + success);
             });
             mHighestPostedScore = highScore;
