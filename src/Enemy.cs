@@ -38,13 +38,12 @@ public class Enemy : MonoBehaviour
 
     private void SetNumber(float num){
         currNum = num;
-        int num1=Mathf.CeilToInt(currNum);
-        string numString=UtilsCtrl.Instance.FormatNum(num1);
-        numObj.GetComponent<TextMesh>().text = numString;
+        int shownNum=Mathf.CeilToInt(currNum);
+        numObj.GetComponent<TextMesh>().text = UtilsCtrl.Instance.FormatNum(shownNum);
 
         if(!eData.isBossEnemy){
             float changeNum = DataCtrl.Instance.GetDps() * float.Parse(DataCtrl.Instance.commonData.normalDpsRate, CultureInfo.InvariantCulture)/(enemyColors.Length); 
-            int changeIndex = Mathf.FloorToInt(num1/changeNum);
+            int changeIndex = Mathf.FloorToInt(shownNum/changeNum);
             if(changeIndex >= enemyColors.Length){
                 changeIndex = enemyColors.Length -1;
             }
@@ -217,8 +216,7 @@ public class Enemy : MonoBehaviour
             }else{
                 yspeed = -transform.position.y+0.7f;
             }
-            Vector3 vv = new Vector3(eData.hSpeed.x,yspeed,0);
-            GetComponent<Rigidbody>().velocity = vv;
+            GetComponent<Rigidbody>().velocity = new Vector3(eData.hSpeed.x,yspeed,0);
         }
         
     }

@@ -158,9 +158,8 @@ public class GameManager
     /// Posts only when signed in and the score is not below the highest one already sent or loaded
     /// at startup. That mark is raised as soon as the request is sent, before the result arrives.
     /// </summary>
-    public void PostToLeaderboard(int postscore)
+    public void PostToLeaderboard(int highScore)
     {
-        int highScore = postscore;
         if (Authenticated && (highScore >= mHighestPostedScore))
         {
             Social.ReportScore(highScore, GPGSIds.leaderboard_top_player, (bool success) => {
