@@ -119,7 +119,7 @@ public class UICtrl : MonoBehaviour
             AudioCtrl.Instance.PlayBgm(AudioType.BGMBOSS);
             GameObject.Find("ScriptsMgr").GetComponent<MyGame>().setStatus(GameStatus.BOSSCOMMING);
             AudioCtrl.Instance.PlaySfx(AudioType.WARNING);
-            warning.gameObject.SetActive(true);
+            warning.SetActive(true);
             bossInitCd = DataCtrl.Instance.commonData.bossStageInitCD;
             timeWarning = Time.time;
             lifeBar.gameObject.SetActive(true);
@@ -144,10 +144,10 @@ public class UICtrl : MonoBehaviour
 
     void Update()
     {
-        if (warning.gameObject.activeInHierarchy == true && (Time.time - timeWarning) >= bossInitCd)
+        if (warning.activeInHierarchy == true && (Time.time - timeWarning) >= bossInitCd)
         {
             AudioCtrl.Instance.StopSfx(AudioType.WARNING);
-            warning.gameObject.SetActive(false);
+            warning.SetActive(false);
             EnemysPool.Instance.clear();
             GameObject.Find("BossObject").GetComponent<BossCtrl>().StartBossing();
         }
