@@ -52,7 +52,7 @@ public class UtilsCtrl : MonoBehaviour
     void Awake()
     {
         utilsInstance = this;
-        ScreenEdge();
+        InitScreenEdge();
     }
 
     // Use this for initialization
@@ -62,7 +62,7 @@ public class UtilsCtrl : MonoBehaviour
         InitEnemySize();
     }
 
-    private void ScreenEdge()
+    private void InitScreenEdge()
     {
         ScreenEdge mscreenEdge = default(ScreenEdge);
         mscreenEdge.gamePosZ = emitter.transform.position.z;
