@@ -39,7 +39,7 @@ public class Emitter : MonoBehaviour
         int currSpeed = DataCtrl.Instance.GetCurrFireSpeed();
         if (currSpeed <= DataCtrl.Instance.commonData.fsMax)
         {
-            fsTime = 1f / DataCtrl.Instance.GetCurrFireSpeed();
+            fsTime = 1f / currSpeed;
             emits = new int[currSpeed];
         }
         else

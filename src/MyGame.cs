@@ -84,8 +84,7 @@ public class MyGame : MonoBehaviour
             {
                 return;
             }
-            EnemyData data;
-            data = new EnemyData();
+            EnemyData data = new EnemyData();
             // Integer Range(-10, 10) returns -10..9, so 10 of the 20 values give +1. Left and
             // right are equally likely.
             int direction = Random.Range(-10, 10) >= 0 ? 1 : -1;
@@ -125,8 +124,7 @@ public class MyGame : MonoBehaviour
             }
         } else if (gameStatus == GameStatus.BOSSING)
         {
-            EnemyData data;
-            data = new EnemyData();
+            EnemyData data = new EnemyData();
             bool isBonus = false;
             // Plain boss balls use id 4. A bonus ball replaces it with an index into bonusBalls.
             data.enemyId = 4;
@@ -184,8 +182,7 @@ public class MyGame : MonoBehaviour
     /// </summary>
     public void splitEnemy(Vector3 pos, float num, int size, bool isBossEnemy)
     {
-        EnemyData data;
-        data = new EnemyData();
+        EnemyData data = new EnemyData();
         data.isBossEnemy = isBossEnemy;
         data.enemyId = 4;
         data.initPos = pos;
