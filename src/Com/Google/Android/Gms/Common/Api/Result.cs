@@ -6,9 +6,7 @@ namespace Com.Google.Android.Gms.Common.Api
 	{
 		Status getStatus();
 	}
-}
-namespace Com.Google.Android.Gms.Common.Api
-{
+
 	public interface ResultCallback<R>  where R : Com.Google.Android.Gms.Common.Api.Result
 	{
 		void onResult(R arg_Result_1);
