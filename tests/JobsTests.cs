@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of JOBS.md, each played through the real scenes.</summary>
+/// <summary>One test for each thing a player does, played through the real scenes.</summary>
 public class JobsTests
 {
     [Fact]
